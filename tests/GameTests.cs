@@ -89,24 +89,30 @@ public class GameTests
         Assert.Equal((scene, side, mines), (SceneManager.GetActiveScene().name, back.sideLength, back.bombCount));
     }
 
+    void AssertFirstClicksAreSafe((int x, int y) click)//mines fall at random: thirty games catch one on a safe cell
+    {
+        Board("Start");
+        for (int game = 0; game < 30; game++)
+        {
+            Play("click Reset");
+            Assert.True(TimerControl.freezingTime);
+            Click("left", click);
+            Assert.Equal(10, Cells.Count(Mine));
+            Assert.DoesNotContain(Cells, c => Mine(c) && Near(c, click));
+        }
+    }
+
     [Fact]
     public void FirstClickLaysTheMinesAwayFromItAndStartsTheTimer()
     {
-        Board("Start");
-        Assert.True(TimerControl.freezingTime);
-        Play("left 3 3");
-        Assert.Equal(10, Cells.Count(Mine));
-        Assert.DoesNotContain(Cells, c => Mine(c) && Near(c, (3, 3)));
+        AssertFirstClicksAreSafe((3, 3));
         Assert.False(TimerControl.freezingTime);
     }
 
     [Fact]
     public void FirstClickAtACornerKeepsItsNeighboursSafe()
     {
-        Board("Start");
-        Play("left 0 7");
-        Assert.Equal(10, Cells.Count(Mine));
-        Assert.DoesNotContain(Cells, c => Mine(c) && Near(c, (0, 7)));
+        AssertFirstClicksAreSafe((0, 7));
     }
 
     [Fact]
@@ -254,13 +260,17 @@ public class GameTests
     public void DraggingMovesTheCameraAndALongPressOpensNoCell()
     {
         Board("Start");
-        Play("drag 19 1 -2");
-        Vector3 camera = Camera.main.transform.position;
-        Assert.Equal(4 - 19 * 0.211f, camera.x, 0.001f);
-        Assert.Equal(4 + 38 * 0.211f, camera.y, 0.001f);
+        Play("drag 19 0.2 -0.2");//pressed on the covered board, released over cell 7,1
         Assert.True(back.isFirstClick);
-        Play("drag 18 0 0");
+        Play("drag 18 0 0");//a shorter press is a click
+        while (Front((7, 1)) != "#")
+            Play("click Reset", "drag 18 0 0");
         Assert.False(back.isFirstClick);
+        Play("drag 19 0.2 -0.2");//pressed on the opened middle cell: the background takes it
+        Assert.Equal("#", Front((7, 1)));
+        Vector3 camera = Camera.main.transform.position;
+        Assert.Equal(4 - 2 * 19 * 0.2f * 0.211f, camera.x, 0.001f);
+        Assert.Equal(4 + 2 * 19 * 0.2f * 0.211f, camera.y, 0.001f);
     }
 
     [Fact]
