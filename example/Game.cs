@@ -89,8 +89,9 @@ public static class Game
         foreach (Text text in Object.FindObjectsOfType<Text>())
             screen.AppendLine(text.name + ": " + text.text);
         screen.AppendLine("buttons: " + string.Join(" ", Object.FindObjectsOfType<Button>().Select(b => b.name)));
-        if (Camera.main != null)
-            screen.AppendLine(FormattableString.Invariant($"camera: {Camera.main.transform.position.x:0.###} {Camera.main.transform.position.y:0.###}"));
+        Camera camera = Camera.main;
+        if (camera != null)
+            screen.AppendLine(FormattableString.Invariant($"camera: {camera.transform.position.x:0.###} {camera.transform.position.y:0.###}"));
         return screen.ToString().TrimEnd();
     }
 
@@ -143,10 +144,12 @@ public static class Game
         front.luckyMusic = Sound("luckyMusic");
         front.backgroundMusicList = Sound("backgroundMusicList");
         front.backgroundMusicList.GetComponent<AudioSource>().Play();
+        Tilemap backMap = back.GetComponent<Tilemap>();
         for (int i = 0; i < side * side; i++)
         {
-            back.GetComponent<Tilemap>().SetTile(new Vector3Int(i / side, i % side, 0), back.waitClick[9]);
-            frontMap.SetTile(new Vector3Int(i / side, i % side, 0), front.makeTile[0]);
+            Vector3Int cell = new Vector3Int(i / side, i % side, 0);
+            backMap.SetTile(cell, back.waitClick[9]);
+            frontMap.SetTile(cell, front.makeTile[0]);
         }
         front.timerControl = Text<TimerControl>("Timer");
         front.timerControl.frontTile = front;
