@@ -42,6 +42,8 @@ public class GameTests
     (int x, int y)[] CoveredNumbers => Cells.Where(c => Front(c) == "#" && char.IsDigit(Back(c)[0])).ToArray();
     //numbers that no empty cell touches: opening every other safe cell leaves such a one covered
     (int x, int y)[] LastSafe => CoveredNumbers.Where(n => !Cells.Any(c => Near(c, n) && Back(c) == ".")).ToArray();
+    //a covered number and a covered empty cell beside it
+    ((int x, int y) number, (int x, int y) empty)[] BesideEmpty => (from n in CoveredNumbers from e in Cells where Near(n, e) && Front(e) == "#" && Back(e) == "." select (n, e)).ToArray();
     static string Text(string name) => Object.FindObjectsOfType<Text>().First(t => t.name == name).text;
     static string[] Buttons => Object.FindObjectsOfType<Button>().Select(b => b.name).ToArray();
     static bool Playing(GameObject sound) => sound.GetComponent<AudioSource>().isPlaying;
@@ -140,11 +142,13 @@ public class GameTests
     [Fact]
     public void AFlaggedCellDoesNotOpenButAQuestionMarkDoes()
     {
-        Board("Start", true, () => CoveredNumbers.Any());
-        var cell = CoveredNumbers[0];
+        Board("Start", true, () => BesideEmpty.Any());
+        var (cell, empty) = BesideEmpty[0];
         Click("right", cell);
         Click("left", cell);
         Assert.Equal("F", Front(cell));
+        Click("left", empty);//nor when an empty neighbour opens its neighbours
+        Assert.Equal(("F", "1"), (Front(cell), Text("MineCount")));
         Click("right", cell);
         Click("left", cell);
         Assert.Null(Front(cell));

@@ -198,7 +198,7 @@ public class FrontTile : MonoBehaviour
             int x = vp.x + backField.path[i, 0], y = vp.y + backField.path[i, 1];
 
 
-            if(x>=0 && y>=0 && x < backField.sideLength && y < backField.sideLength && !tileMark[x * backField.sideLength + y])
+            if(x>=0 && y>=0 && x < backField.sideLength && y < backField.sideLength && !tileMark[x * backField.sideLength + y] && rightCount[x * backField.sideLength + y] % 3 != 1)
                 OpenTile(new Vector3Int(x, y, 0));
 
         }
