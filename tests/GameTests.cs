@@ -37,7 +37,7 @@ public class GameTests
     (int x, int y)[] Cells => Enumerable.Range(0, back.sideLength * back.sideLength).Select(i => (i / back.sideLength, i % back.sideLength)).ToArray();
     string Front((int x, int y) c) => back.frontMap.GetTile(new Vector3Int(c.x, c.y, 0))?.name;
     string Back((int x, int y) c) => back.GetComponent<Tilemap>().GetTile(new Vector3Int(c.x, c.y, 0))?.name;
-    bool Mine((int x, int y) c) => back.isOpened[c.x * back.sideLength + c.y];
+    bool Mine((int x, int y) c) => back.isMine[c.x * back.sideLength + c.y];
     static bool Near((int x, int y) a, (int x, int y) b) => Math.Abs(a.x - b.x) <= 1 && Math.Abs(a.y - b.y) <= 1;
     (int x, int y)[] CoveredNumbers => Cells.Where(c => Front(c) == "#" && char.IsDigit(Back(c)[0])).ToArray();
     //numbers that no empty cell touches: opening every other safe cell leaves such a one covered

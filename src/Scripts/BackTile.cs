@@ -15,7 +15,7 @@ public class BackTile : MonoBehaviour
     }
     public int sideLength;//盤子邊長
     private int[] tileCount;//紀錄這裡是不是雷且有幾個
-    public bool[] isOpened;
+    public bool[] isMine;
     public int[,] path;//可以走的8方向
     private List<int> unlegalTile;//不能生雷的範圍
     public bool isFirstClick = true;
@@ -47,11 +47,11 @@ public class BackTile : MonoBehaviour
         backMap = GetComponent<Tilemap>();
         frontMap = frontField.GetComponent<Tilemap>();
         tileCount = new int[sideLength * sideLength];
-        isOpened = new bool[sideLength* sideLength];//有沒有被打開過
+        isMine = new bool[sideLength* sideLength];//是不是雷
         for(int i=0;i<sideLength * sideLength;i++)
         {
 
-            isOpened[i] = false;
+            isMine[i] = false;
             tileCount[i] = 0;
         }
         path = new int[8, 8] ;//可以走的方向
@@ -79,7 +79,7 @@ public class BackTile : MonoBehaviour
         unlegalTile = new List<int>();
         for (int i = 0; i < sideLength * sideLength; i++)
         {
-            isOpened[i] = false;
+            isMine[i] = false;
             tileCount[i] = 0;
             backMap.SetTile(new Vector3Int(i / sideLength, i % sideLength, 0), waitClick[9]);
         }
@@ -121,11 +121,11 @@ public class BackTile : MonoBehaviour
                     isLegal = false;
                 }
             }
-            if (!isOpened[mn] & isLegal)
+            if (!isMine[mn] & isLegal)
             {
                 
                 i++;
-                isOpened[mn] = true;
+                isMine[mn] = true;
                 backMap.SetTile(new Vector3Int(mn / sideLength, mn % sideLength, 0), waitClick[8]);
                 int x = mn / sideLength, y = mn % sideLength;
                 for (int j = 0; j < 8; j++)//周圍8個要把提示數字＋1
@@ -145,12 +145,12 @@ public class BackTile : MonoBehaviour
     {
         for (int i = 0; i < sideLength * sideLength; i++)
         {
-            if (!isOpened[i] && tileCount[i] > 0)
+            if (!isMine[i] && tileCount[i] > 0)
                 backMap.SetTile(new Vector3Int(i / sideLength, i % sideLength, 0), waitClick[tileCount[i] - 1]);
         }
     }
     public TileType GetTileTypeByPos(Vector3Int vp){//知道這個格子有沒有雷/數字
-        if (isOpened[vp.x * sideLength + vp.y])
+        if (isMine[vp.x * sideLength + vp.y])
             return TileType.Mine;
         if (tileCount[vp.x * sideLength + vp.y] == 0)
             return TileType.Empty;

@@ -230,7 +230,7 @@ public class FrontTile : MonoBehaviour
         for (int i = 0; i < backField.sideLength * backField.sideLength; i++)
         {
             Vector3Int vp = new Vector3Int(i / backField.sideLength, i % backField.sideLength, 0);
-            if (isWin && backField.isOpened[i])//yayayu 雷貼紙放出來給大家看
+            if (isWin && backField.isMine[i])//yayayu 雷貼紙放出來給大家看
             {
                 frontMap.SetTile(vp, makeTile[1]);
 
