@@ -15,7 +15,7 @@ public class FrontTile : MonoBehaviour
     public Tile[] makeTile;//前面用來打勾勾、屑屑、紅旗等貼紙
     public int flagMarkTileCount;
     public static bool iAmFirst = false;//檢驗這次是不是玩家按過
-    private bool[] tileMark;//搞前面地圖的貼紙
+    private bool[] isOpened;//搞前面地圖的貼紙
     private int openTileCount;//多少方格被開
     private bool isWin;//贏沒
     public bool isGameOver;//玩沒
@@ -45,7 +45,7 @@ public class FrontTile : MonoBehaviour
         for (int i = 0; i < backField.sideLength * backField.sideLength; i++)
         {
             rightCount[i] = 0;
-            tileMark[i] = false;
+            isOpened[i] = false;
             boomPool[i] = false;
         }
     }
@@ -69,12 +69,12 @@ public class FrontTile : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        tileMark = new bool[backField.sideLength * backField.sideLength];
+        isOpened = new bool[backField.sideLength * backField.sideLength];
         rightCount = new int[backField.sideLength * backField.sideLength];
         for (int i = 0; i < backField.sideLength * backField.sideLength; i++)
         {
             rightCount[i] = 0;
-            tileMark[i] = false;
+            isOpened[i] = false;
             boomPool[i] = false;
         }
 
@@ -120,7 +120,7 @@ public class FrontTile : MonoBehaviour
                 }
                 
             }
-            if (rightCount[vp.x * backField.sideLength + vp.y] % 3 != 1 && !tileMark[vp.x * backField.sideLength + vp.y])//這個格子上是空的/沒有標記過
+            if (rightCount[vp.x * backField.sideLength + vp.y] % 3 != 1 && !isOpened[vp.x * backField.sideLength + vp.y])//這個格子上是空的/沒有標記過
             {
                 //判定積木種類
                 if (backField.GetTileTypeByPos(vp) !=  BackTile.TileType.Mine){
@@ -141,7 +141,7 @@ public class FrontTile : MonoBehaviour
                 return;
             markTileMusic.Play();
             int index = vp.x * backField.sideLength + vp.y;
-            if (!tileMark[index])
+            if (!isOpened[index])
             {
                 if (rightCount[index] % 3 == 0)
                 {
@@ -161,7 +161,7 @@ public class FrontTile : MonoBehaviour
         openTileCount++;
 
         frontMap.SetTile(vp, null);
-        tileMark[vp.x * backField.sideLength + vp.y] = true;
+        isOpened[vp.x * backField.sideLength + vp.y] = true;
         if (openTileCount == backField.sideLength* backField.sideLength - backField.bombCount && backField.GetTileTypeByPos(vp) != BackTile.TileType.Mine)//贏了zZZzZ
         {
             isWin = true;
@@ -198,7 +198,7 @@ public class FrontTile : MonoBehaviour
             int x = vp.x + backField.path[i, 0], y = vp.y + backField.path[i, 1];
 
 
-            if(x>=0 && y>=0 && x < backField.sideLength && y < backField.sideLength && !tileMark[x * backField.sideLength + y] && rightCount[x * backField.sideLength + y] % 3 != 1)
+            if(x>=0 && y>=0 && x < backField.sideLength && y < backField.sideLength && !isOpened[x * backField.sideLength + y] && rightCount[x * backField.sideLength + y] % 3 != 1)
                 OpenTile(new Vector3Int(x, y, 0));
 
         }
