@@ -29,7 +29,6 @@ namespace UnityEngine
             this.name = name;
             transform = AddComponent<Transform>();
         }
-        public GameObject gameObject => this;
         public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         public void SetActive(bool value) { active = value; }
         public T AddComponent<T>() where T : Component, new()

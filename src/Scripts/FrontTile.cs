@@ -184,8 +184,8 @@ public class FrontTile : MonoBehaviour
                 GameOver();
             }else{
                 isFindEgg = true;
-                backgroundMusicList.gameObject.GetComponent<AudioSource>().Stop();
-                luckyMusic.gameObject.GetComponent<AudioSource>().Play();
+                backgroundMusicList.GetComponent<AudioSource>().Stop();
+                luckyMusic.GetComponent<AudioSource>().Play();
                 setColor = true;
                 TimerControl.freezingTime = true;
                 grid.gameObject.SetActive(false);
@@ -261,9 +261,9 @@ public class FrontTile : MonoBehaviour
         }
         if(!setColor){
             frontMap.color = new Color(255f, 255f, 255f, 1f);
-            if(!backgroundMusicList.gameObject.GetComponent<AudioSource>().isPlaying){
-                backgroundMusicList.gameObject.GetComponent<AudioSource>().Play();
-                luckyMusic.gameObject.GetComponent<AudioSource>().Stop();
+            if(!backgroundMusicList.GetComponent<AudioSource>().isPlaying){
+                backgroundMusicList.GetComponent<AudioSource>().Play();
+                luckyMusic.GetComponent<AudioSource>().Stop();
             }
         }else{
             frontMap.color = new Color(255f, 255f, 255f, 0.72f);
